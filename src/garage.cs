@@ -1013,9 +1013,11 @@ public class garage : MonoBehaviour {
 	}
 
 	public void ShowRewardedAd(){
+		Advertisement.Show ("rewardedVideo", new ShowOptions { resultCallback = (result) => { if (result == ShowResult.Finished) WatchedAdGarage (); } });
 	}
 
 	public void ShowRewardedAd_Skin() {
+		Advertisement.Show ("rewardedVideo", new ShowOptions { resultCallback = (result) => { if (result == ShowResult.Finished) WatchedAd_Skins (); } });
 	}
 
 	public void WatchedAd_Skins(){
