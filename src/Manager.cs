@@ -1126,6 +1126,7 @@ public class Manager : MonoBehaviour
 
 		gameUI.SetActive(false);
 		gameOverPanel.SetActive(true);
+		retryUnity.SetActive(true);
 		distanceObject.GetComponent<Text>().text = distance.ToString("f2") + " KM";
 		coinText.GetComponent<Text>().text = string.Empty + (int)scorePoints;
 
