@@ -10,15 +10,15 @@ public class GPautentication : MonoBehaviour {
 	}
 
 	public void UpdateLeaderboardsEndLevel_distance () {
-		SendBest ("bestDistance");
+		SendBest ("Best distance", "bestDistance");
 	}
 
 	public void UpdateLeaderboardsEndLevel () {
-		SendBest ("bestScore");
+		SendBest ("Best score", "bestScore");
 	}
 
 	public void UpdateLeaderboardsEndDemoLevel () {
-		SendBest ("bestDestroyedCars");
+		SendBest ("Most destroyed cars", "bestDestroyedCars");
 	}
 
 	public void GP_Superbike_Unlocked () {
@@ -29,7 +29,7 @@ public class GPautentication : MonoBehaviour {
 		Debug.Log ("achievement Police unlocked");
 	}
 
-	void SendBest (string key) {
-		Debug.Log ("leaderboard " + key + " " + PlayerPrefs.GetFloat (key));
+	void SendBest (string leaderboard, string key) {
+		Debug.Log ("leaderboard " + leaderboard + " <- " + PlayerPrefs.GetFloat (key));
 	}
 }

@@ -125,8 +125,8 @@ public class RaceTests : Play {
 		M.Crash ();
 		Assert.Equal (1.234f, PlayerPrefs.GetFloat ("bestDistance"));
 		Assert.Equal (1000, PlayerPrefs.GetFloat ("bestScore"));
-		Assert.Equal (1, Logged ("leaderboard bestDistance"));
-		Assert.Equal (0, Logged ("leaderboard bestScore"));
+		Assert.Equal (1, Logged ("leaderboard Best distance <- 1.234"));
+		Assert.Equal (0, Logged ("leaderboard Best score"));
 		Assert.True (Shown ("game_over_panel") && Shown ("Retry_unityads"));
 		Assert.False (Shown ("Game UI") || Shown ("MusicObj") || Shown ("best_distance_l"));
 		Assert.Equal ("1.23 KM", TextOf ("Distance"));
@@ -146,8 +146,8 @@ public class RaceTests : Play {
 		Drive (1);
 		M.Crash ();
 		Assert.True (Shown ("best_distance_l"));
-		Assert.Equal (0, Logged ("leaderboard bestDistance"));
-		Assert.Equal (1, Logged ("leaderboard bestScore"));
+		Assert.Equal (0, Logged ("leaderboard Best distance"));
+		Assert.Equal (1, Logged ("leaderboard Best score"));
 	}
 
 	[Fact] // M5
@@ -235,7 +235,7 @@ public class RaceTests : Play {
 		Assert.False (Shown ("Buttons_Steering") || Shown ("Game UI"));
 		Assert.Equal (2, PlayerPrefs.GetFloat ("bestDestroyedCars"));
 		Assert.Equal ("2", TextOf ("ScoreDestroyedCars"));
-		Assert.Equal (1, Logged ("leaderboard bestDestroyedCars 2"));
+		Assert.Equal (1, Logged ("leaderboard Most destroyed cars <- 2"));
 		Assert.Equal (0, BikeControl.Instance.speed);
 	}
 
