@@ -125,6 +125,10 @@ public class GarageTests : Play {
 	[Fact] // G5
 	public void Settings_keep_their_keys_exclusive_and_the_selector_shows_them () {
 		Load ("Garage");
+		G.Arrows_Steering ();
+		G.Kmh_unit ();
+		G.Quality_Hi ();
+		G.Music_On ();
 		G.Tilt_Steering ();
 		G.Mph_unit ();
 		G.Quality_Low ();
@@ -132,7 +136,7 @@ public class GarageTests : Play {
 		G.Mute_On ();
 		G.Music_Off ();
 		Assert.True (PlayerPrefs.HasKey ("Steer_Tilt") && PlayerPrefs.HasKey ("MPH") && PlayerPrefs.HasKey ("Low_Quality") && PlayerPrefs.HasKey ("GIF_OFF"));
-		Assert.False (PlayerPrefs.HasKey ("KMH") || Shown ("MusicObj"));
+		Assert.False (PlayerPrefs.HasKey ("Steer_Arrows") || PlayerPrefs.HasKey ("KMH") || PlayerPrefs.HasKey ("Hi_Quality") || PlayerPrefs.HasKey ("MusicOn") || Shown ("MusicObj"));
 		Assert.Equal (0, AudioListener.volume);
 		G.Arrows_Steering ();
 		G.Kmh_unit ();
