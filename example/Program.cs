@@ -47,9 +47,13 @@ public static class Host {
 			Engine.Frame ();
 		} else if (words[0] == "set") {
 			int dot = words[1].LastIndexOf ('.');
-			var type = game.GetTypes ().First (t => t.Name == words[1].Substring (0, dot));
-			var field = type.GetField (words[1].Substring (dot + 1), BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
-			var target = field.IsStatic ? null : Engine.objects.SelectMany (o => o.GetComponents<Component> ()).First (type.IsInstanceOfType);
+			var type = game.GetTypes ().FirstOrDefault (t => t.Name == words[1].Substring (0, Math.Max (dot, 0)));
+			var field = type?.GetField (words[1].Substring (dot + 1), BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+			var target = field == null || field.IsStatic ? null : Engine.objects.SelectMany (o => o.GetComponents<Component> ()).FirstOrDefault (type.IsInstanceOfType);
+			if (field == null || !field.IsStatic && target == null) {
+				Console.WriteLine ("nothing to set: " + words[1] + " in scene " + Engine.sceneName);
+				return;
+			}
 			field.SetValue (target, Parse (words[2], field.FieldType));
 		} else {
 			Press (words[0], words.Skip (1).ToArray ());

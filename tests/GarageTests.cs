@@ -71,7 +71,7 @@ public class GarageTests : Play {
 	[Fact] // G3
 	public void BuyCar_unlocks_the_bike_once_its_minutes_are_played () {
 		PlayerPrefs.SetInt ("selectedCar", 2);
-		PlayerPrefs.SetInt ("Time_InGame", 130);
+		PlayerPrefs.SetInt ("Time_InGame", 120);
 		Load ("Garage");
 		G.buyCar ();
 		Assert.Equal (1, PlayerPrefs.GetInt ("Police"));
@@ -263,8 +263,13 @@ public class GarageTests : Play {
 		Assert.False (Shown ("skin 2 lock"));
 	}
 
+	static void Back () {
+		Input.keyDown = KeyCode.Escape;
+		Engine.Frame ();
+	}
+
 	[Fact] // G10
-	public void Back_key_does_the_back_action_of_each_garage_screen () {
+	public void Back_key_does_the_back_action_of_each_screen () {
 		Load ("Garage");
 		(System.Action open, string panel)[] screens = {
 			(G.play, "garageMenu"), (G.SettingsMenu, "settingsPanel"), (G.race, "location panel"), (G.Race_Level, "steering panel"),
@@ -273,23 +278,28 @@ public class GarageTests : Play {
 		foreach (var screen in screens) {
 			screen.open ();
 			Assert.True (Shown (screen.panel));
-			Input.keyDown = KeyCode.Escape;
-			Engine.Frame ();
+			Back ();
 			Assert.False (Shown (screen.panel), screen.open.Method.Name);
 		}
 		G.SettingsMenu ();
 		G.Open_PP_Panel ();
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
+		Back ();
 		Assert.False (Shown ("ppPanel"));
 		G.Open_Credits_Panel ();
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
+		Back ();
 		Assert.True (Shown ("settingsPanel") && !Shown ("CreditsObj"));
 		G.MainMenu ();
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
+		Back ();
 		Assert.Equal (1, Logged ("java com.unity3d.player.cross.s.exit()"));
+
+		Load ("Desert");
+		Back ();
+		Assert.Equal (0, Time.timeScale);
+		Back ();
+		Assert.Equal (1, Time.timeScale);
+		Manager.Instance.Crash ();
+		Back ();
+		Assert.Equal ("Garage", Engine.sceneName);
 	}
 
 	[Fact] // G11

@@ -279,19 +279,4 @@ public class RaceTests : Play {
 		M.Crash ();
 		Assert.Equal (1, Logged ("banner hidden"));
 	}
-
-	[Fact] // G10, M6
-	public void Back_key_pauses_resumes_and_leaves_the_end_screen () {
-		Load ("Desert");
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
-		Assert.Equal (0, Time.timeScale);
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
-		Assert.Equal (1, Time.timeScale);
-		M.Crash ();
-		Input.keyDown = KeyCode.Escape;
-		Engine.Frame ();
-		Assert.Equal ("Garage", Engine.sceneName);
-	}
 }
