@@ -15,9 +15,10 @@ public class GarageTests : Play {
 		PlayerPrefs.SetString ("MPH", "mp");
 		PlayerPrefs.SetString ("PP", "ppp");
 		PlayerPrefs.SetString ("Hi_Quality", "hiq");
+		PlayerPrefs.SetString ("GIF_OFF", "gio");
 		Load ("Garage");
 		Assert.True (Shown ("Superbike model") && Shown ("locked car panel") && Shown ("text_notready_unlock") && Shown ("left") && Shown ("right"));
-		Assert.False (Shown ("Chopper model") || Shown ("raceButton") || Shown ("MusicObj") || Shown ("button_kmh"));
+		Assert.False (Shown ("Chopper model") || Shown ("raceButton") || Shown ("MusicObj") || Shown ("button_kmh") || Shown ("button_gif_on"));
 		Assert.Equal ("15", TextOf ("car price"));
 		Assert.Equal ("Superbike", TextOf ("car name"));
 		Assert.True (Shown ("button_mph") && Shown ("button_cheat"));
@@ -185,10 +186,16 @@ public class GarageTests : Play {
 	[Fact] // G8
 	public void Race_level_asks_for_steering_then_ChooseLevel_loads_the_desert () {
 		Load ("Garage");
+		G.Choose_Steering ();
+		Assert.True (Shown ("steering panel"));
+		G.backFromSteering ();
 		G.Race_Gameplay ();
 		G.Race_Level ();
 		Assert.True (Shown ("steering panel"));
 		G.Arrows_Steering ();
+		G.backFromSteering ();
+		G.Choose_Steering ();
+		Assert.False (Shown ("steering panel"));
 		G.ChooseLevel ();
 		Assert.Equal (1, Logged ("interstitial shown"));
 		Engine.Run (0.6f);
