@@ -93,7 +93,7 @@ public static class Host {
 		foreach (var pref in PlayerPrefs.all)
 			view.values["\tpref " + pref.Key] = Convert.ToString (pref.Value, CultureInfo.InvariantCulture);
 		foreach (var obj in Engine.objects) {
-			view.shown[obj] = obj.activeSelf;
+			view.shown[obj] = obj.activeInHierarchy;
 			string id = RuntimeHelpers.GetHashCode (obj) + "\t" + obj.name;
 			view.values[id + " scale"] = obj.transform.localScale.ToString ();
 			if (obj.GetComponent<Camera> () != null)

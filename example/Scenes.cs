@@ -44,8 +44,10 @@ public static class Scenes {
 
 		var skins = Script<skinsController> ("skins");
 		skins.skinLocks = new List<GameObject> ();
-		for (int i = 2; i <= 34; i++)
+		for (int i = 2; i <= 34; i++) {
 			skins.skinLocks.Add (new GameObject ("skin " + i + " lock"));
+			skins.skinLocks[i - 2].transform.parent = menu.skinsPanel.transform;
+		}
 
 		var store = Script<Purchaser> ("store");
 		Fill (store);
@@ -54,6 +56,12 @@ public static class Scenes {
 		Script<destroyObjectsOnPurchase> ("purchase objects").objects = new List<GameObject> { new GameObject ("unlock everything button"), new GameObject ("remove ads button") };
 		Script<animBikerMenu> ("biker", typeof (Animator));
 		Services ();
+		Inside ("settingsPanel", "button_muteoff", "button_muteon", "button_hiQuality_off", "button_hiQuality_on", "button_musicoff", "button_musicon",
+			"button_gif_off", "button_gif_on", "button_kmh", "button_mph", "button_cheat", "touchControls", "tiltControls");
+		Inside ("locked car panel", "car price", "text_notready_unlock", "text_ready_unlock", "textDecrease");
+		Inside ("buyPanel", "priceFor_unlock", "unlock everything button", "remove ads button");
+		Inside ("skinsPanel", "priceFor_unlock_skins", "priceFor_unlock_all_skins");
+		Inside ("garageMenu", "raceButton");
 	}
 
 	static void Race () {
@@ -78,6 +86,14 @@ public static class Scenes {
 		Fill (banner);
 		banner.separator.SetActive (false);
 		Services ();
+		Inside ("game_over_panel", "Distance", "coin text", "best_distance_l", "buttons", "Retry_unityads");
+		Inside ("Retry_unityads", "loading_progress", "loadprogress");
+		Inside ("gameOverDemolishion panel", "ScoreDestroyedCars", "best_distance_l_dem");
+		Inside ("ScoreDemolishion label", "ScoreDemolishion text");
+		Inside ("TimeDemolishion label", "TimeDemolishion text");
+		Inside ("Distance label", "Distance text");
+		Inside ("Score label", "Score text");
+		Inside ("Game UI", "Distance label", "Score label");
 	}
 
 	/// <summary>What each scene holds besides its own scripts: the back key, sign-in and analytics.</summary>
@@ -95,6 +111,12 @@ public static class Scenes {
 	static void Texts (params string[] names) {
 		foreach (var name in names)
 			new GameObject (name).AddComponent<Text> ();
+	}
+
+	/// <summary>Puts the objects inside the parent: they show only while it does.</summary>
+	static void Inside (string parent, params string[] children) {
+		foreach (var child in children)
+			Engine.objects.Find (o => o.name == child).transform.parent = Engine.objects.Find (o => o.name == parent).transform;
 	}
 
 	static GameObject Hidden (string name) {

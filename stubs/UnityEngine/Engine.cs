@@ -40,12 +40,15 @@ namespace UnityEngine
 
 		public bool activeSelf { get { return active; } }
 
+		/// <summary>Shown: active, and so are all its parents.</summary>
+		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+
 		public void SetActive (bool value) {
 			active = value;
 		}
 
 		public static GameObject Find (string name) {
-			return Engine.objects.FirstOrDefault (o => o.active && o.name == name);
+			return Engine.objects.FirstOrDefault (o => o.activeInHierarchy && o.name == name);
 		}
 
 		public T AddComponent<T> () where T : Component {
@@ -80,6 +83,7 @@ namespace UnityEngine
 	}
 
 	public class Transform : Component {
+		public Transform parent;
 		public Vector3 position;
 		public Vector3 localScale = new Vector3 (1, 1, 1);
 		public Vector3 eulerAngles;
@@ -146,7 +150,7 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
 			foreach (var s in Scripts ())
-				if (s && s.enabled && s.gameObject.activeSelf)
+				if (s && s.enabled && s.gameObject.activeInHierarchy)
 					Call (s, "Update");
 			foreach (var i in invokes.Where (i => i.due <= Time.time).ToArray ()) {
 				invokes.Remove (i);

@@ -93,9 +93,9 @@ namespace UnityEngine
 	}
 
 	public class Camera : Behaviour {
-		/// <summary>The first camera of the scene on an active object.</summary>
+		/// <summary>The first camera of the scene on a shown object.</summary>
 		public static Camera main {
-			get { return Engine.objects.Where (o => o.activeSelf).Select (o => o.GetComponent<Camera> ()).FirstOrDefault (c => c != null); }
+			get { return Engine.objects.Where (o => o.activeInHierarchy).Select (o => o.GetComponent<Camera> ()).FirstOrDefault (c => c != null); }
 		}
 	}
 
