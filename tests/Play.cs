@@ -9,9 +9,9 @@ using Xunit;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test is a new run of the game: statics as at launch (as Unity's domain reload leaves them; the
-/// product ids, the only static strings, never change), no saved progress, the example's scene
-/// builders, and the log read from standard output.
+/// Each test is a new run of the game: statics as at launch (as Unity's domain reload leaves them;
+/// static strings are kept: the product ids never change and the scene's name is set by each load),
+/// no saved progress, the example's scene builders, and the log read from standard output.
 /// </summary>
 public abstract class Play : IDisposable {
 	readonly StringWriter output = new StringWriter ();
