@@ -1042,6 +1042,7 @@ public class Manager : MonoBehaviour
 		if (gameOver)
 		{
 			optionsPanel.SetActive(false);
+			gameOverPanel.SetActive(true);
 		}
 
 		if (!gameOver)

@@ -177,7 +177,7 @@ public class RaceTests : Play {
 	}
 
 	[Fact] // M6
-	public void Pause_stops_time_and_sound_and_resume_restores_them () {
+	public void Pause_stops_time_and_sound_resume_restores_them_and_options_close_back_to_the_game_over_panel () {
 		PlayerPrefs.SetFloat ("volume", 0.5f);
 		Load ("Desert");
 		M.openOptionsPanel ();
@@ -192,6 +192,12 @@ public class RaceTests : Play {
 		Assert.Equal (0.5f, AudioListener.volume);
 		Assert.True (Shown ("Game UI") && Shown ("separator"));
 		Assert.False (Shown ("options panel"));
+		M.Crash ();
+		M.openOptionsPanel ();
+		Assert.False (Shown ("game_over_panel"));
+		M.closeOptionsPanel ();
+		Assert.True (Shown ("game_over_panel"));
+		Assert.False (Shown ("options panel") || Shown ("Game UI"));
 	}
 
 	[Fact] // M7
