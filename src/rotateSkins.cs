@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public class rotateSkins : MonoBehaviour {
-
-	// Degrees per second about the vertical axis.
-	public float speed = 20f;
-
-	void Update(){
-		transform.Rotate (0, speed * Time.deltaTime, 0);
-	}
+// Turns the skins preview as rotateCar turns the bike.
+public class rotateSkins : rotateCar {
 }
