@@ -6,7 +6,7 @@ using Xunit;
 public class GarageTests : Play {
 	static garage G { get { return garage.Instance; } }
 
-	[Fact] // G1
+	[Fact]
 	public void Start_shows_the_saved_bike_its_minutes_left_and_the_saved_settings () {
 		PlayerPrefs.SetInt ("selectedCar", 1);
 		PlayerPrefs.SetInt ("Time_InGame", 45);
@@ -39,7 +39,7 @@ public class GarageTests : Play {
 		Assert.Equal (0, Logged ("BMR - 120min Police"));
 	}
 
-	[Fact] // G2
+	[Fact]
 	public void Arrows_switch_the_bike_and_hide_at_the_ends () {
 		Load ("Garage");
 		Assert.False (Shown ("left"));
@@ -69,7 +69,7 @@ public class GarageTests : Play {
 		Assert.Equal ("Chopper", TextOf ("car name"));
 	}
 
-	[Fact] // G3
+	[Fact]
 	public void BuyCar_unlocks_the_bike_once_its_minutes_are_played () {
 		PlayerPrefs.SetInt ("selectedCar", 2);
 		PlayerPrefs.SetInt ("Time_InGame", 120);
@@ -98,7 +98,7 @@ public class GarageTests : Play {
 		Assert.False (PlayerPrefs.HasKey ("Superbike"));
 	}
 
-	[Fact] // G4
+	[Fact]
 	public void Menu_buttons_open_and_close_their_panels () {
 		Load ("Garage");
 		(System.Action press, string shown, string hidden)[] steps = {
@@ -123,7 +123,7 @@ public class GarageTests : Play {
 		Assert.Equal (1, Logged ("application quit"));
 	}
 
-	[Fact] // G5
+	[Fact]
 	public void Settings_keep_their_keys_exclusive_and_the_selector_shows_them () {
 		Load ("Garage");
 		G.Arrows_Steering ();
@@ -159,7 +159,7 @@ public class GarageTests : Play {
 		Assert.Equal (new Color (0.984f, 1f, 0f, 1f), G.tiltControls.color);
 	}
 
-	[Fact] // G6
+	[Fact]
 	public void Privacy_policy_opens_the_page_and_shows_the_cheat_button_from_then_on () {
 		Load ("Garage");
 		G.Open_PP_lorrorix ();
@@ -168,7 +168,7 @@ public class GarageTests : Play {
 		Assert.True (Shown ("button_cheat"));
 	}
 
-	[Fact] // G7
+	[Fact]
 	public void Cheat_gives_120_minutes_after_7_taps_then_shows_the_test_button () {
 		Load ("Garage");
 		for (int i = 0; i < 6; i++)
@@ -183,7 +183,7 @@ public class GarageTests : Play {
 		Assert.True (Shown ("crashlyticsTest"));
 	}
 
-	[Fact] // G8
+	[Fact]
 	public void Race_level_asks_for_steering_then_ChooseLevel_loads_the_desert () {
 		Load ("Garage");
 		G.Choose_Steering ();
@@ -248,7 +248,7 @@ public class GarageTests : Play {
 		}
 	}
 
-	[Fact] // G9
+	[Fact]
 	public void Rewarded_video_unlocks_the_city_and_loads_it_without_an_interstitial () {
 		Load ("Garage");
 		PlayerPrefs.SetString ("Steer_Arrows", "2");
@@ -261,7 +261,7 @@ public class GarageTests : Play {
 		Assert.Equal (0, Logged ("interstitial shown"));
 	}
 
-	[Fact] // G9
+	[Fact]
 	public void Rewarded_video_for_skins_unlocks_the_policeman () {
 		Load ("Garage");
 		Assert.True (Shown ("skin 2 lock"));
@@ -275,7 +275,7 @@ public class GarageTests : Play {
 		Engine.Frame ();
 	}
 
-	[Fact] // G10
+	[Fact]
 	public void Back_key_does_the_back_action_of_each_screen () {
 		Load ("Garage");
 		(System.Action open, string panel)[] screens = {
@@ -309,7 +309,7 @@ public class GarageTests : Play {
 		Assert.Equal ("Garage", Engine.sceneName);
 	}
 
-	[Fact] // G11
+	[Fact]
 	public void Debug_buttons_set_minutes_clear_prefs_and_call_the_exit_plugin () {
 		Load ("Garage");
 		G.GiveMe60Minutes ();
@@ -322,7 +322,7 @@ public class GarageTests : Play {
 		Assert.Equal (1, Logged ("java com.unity3d.player.cross.s.exit()"));
 	}
 
-	[Fact] // G12
+	[Fact]
 	public void Skins_panel_shows_a_lock_on_each_skin_not_yet_unlocked () {
 		PlayerPrefs.SetString ("Skin_Swat_Unlocked", "sk_3");
 		PlayerPrefs.SetString ("Skin_Redneck_Unlocked", "sk_34");

@@ -10,7 +10,7 @@ public class RaceTests : Play {
 		Engine.Run (seconds);
 	}
 
-	[Fact] // M1
+	[Fact]
 	public void Race_mode_starts_with_the_distance_hud_banner_and_locked_buttons_hidden () {
 		Load ("Desert");
 		Assert.True (Shown ("Game UI") && Shown ("Distance label") && Shown ("separator"));
@@ -19,7 +19,7 @@ public class RaceTests : Play {
 		Assert.Equal (1, Logged ("banner shown"));
 	}
 
-	[Fact] // M1
+	[Fact]
 	public void Demolition_mode_counts_down_then_starts_a_two_minute_timer () {
 		PlayerPrefs.SetString ("Demolishion_Gameplay", "dm");
 		PlayerPrefs.SetString ("Steer_Arrows", "2");
@@ -37,7 +37,7 @@ public class RaceTests : Play {
 		Assert.Equal ("1:59", TextOf ("TimeDemolishion text"));
 	}
 
-	[Fact] // M2
+	[Fact]
 	public void Driving_adds_distance_and_score_and_the_first_km_unlocks_the_wheelie () {
 		Load ("Desert");
 		Drive (30);
@@ -63,7 +63,7 @@ public class RaceTests : Play {
 		Assert.False (Shown ("Dialog_1KM"));
 	}
 
-	[Fact] // M3
+	[Fact]
 	public void Point_events_add_their_points () {
 		Load ("Desert");
 		BikeControl.Instance.speed = 0;
@@ -116,7 +116,7 @@ public class RaceTests : Play {
 		Assert.False (Shown ("Dialog_SlowDown"));
 	}
 
-	[Fact] // M4
+	[Fact]
 	public void Crash_stores_the_best_shows_the_game_over_panel_and_the_continue_bar () {
 		PlayerPrefs.SetFloat ("bestScore", 1000);
 		Load ("Desert");
@@ -150,7 +150,7 @@ public class RaceTests : Play {
 		Assert.Equal (1, Logged ("leaderboard Best score"));
 	}
 
-	[Fact] // M5
+	[Fact]
 	public void Continue_after_a_video_resumes_the_race_and_ends_at_once_on_the_next_crash () {
 		Load ("Desert");
 		Drive (1);
@@ -176,7 +176,7 @@ public class RaceTests : Play {
 		Assert.True (Shown ("buttons"));
 	}
 
-	[Fact] // M6
+	[Fact]
 	public void Pause_stops_time_and_sound_resume_restores_them_and_options_close_back_to_the_game_over_panel () {
 		PlayerPrefs.SetFloat ("volume", 0.5f);
 		Load ("Desert");
@@ -200,7 +200,7 @@ public class RaceTests : Play {
 		Assert.False (Shown ("options panel") || Shown ("Game UI"));
 	}
 
-	[Fact] // M7
+	[Fact]
 	public void Restart_reloads_the_same_scene_and_garage_loads_the_garage () {
 		Load ("A_MainMap");
 		Drive (5);
@@ -226,7 +226,7 @@ public class RaceTests : Play {
 		Assert.Equal (0.3f, PlayerPrefs.GetFloat ("volume"));
 	}
 
-	[Fact] // M8
+	[Fact]
 	public void Demolition_round_ends_on_the_timer_and_stores_a_new_best () {
 		PlayerPrefs.SetString ("Demolishion_Gameplay", "dm");
 		Load ("Desert");
@@ -245,7 +245,7 @@ public class RaceTests : Play {
 		Assert.Equal (0, BikeControl.Instance.speed);
 	}
 
-	[Fact] // M9
+	[Fact]
 	public void Camera_moves_between_its_two_views () {
 		Load ("Desert");
 		M.changeCameraPosition ();
@@ -256,7 +256,7 @@ public class RaceTests : Play {
 		Assert.Equal (new Vector3 (0, 3, -6), Camera.main.transform.position);
 	}
 
-	[Fact] // M10
+	[Fact]
 	public void Wheelie_button_alpha_follows_the_wheelie_once_unlocked () {
 		Load ("Desert");
 		var image = Obj ("ButtonWheelie").GetComponent<Image> ();
@@ -271,7 +271,7 @@ public class RaceTests : Play {
 		Assert.False (Shown ("ButtonPolice"));
 	}
 
-	[Fact] // M11
+	[Fact]
 	public void Banner_shows_only_without_UADS_on_a_large_screen_under_400_shows () {
 		foreach (var (key, width, showsCount) in new[] { ("UADS", 1280, 0), ("", 480, 0), ("", 1280, 400) }) {
 			PlayerPrefs.DeleteAll ();

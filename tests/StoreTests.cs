@@ -12,7 +12,7 @@ public class StoreTests : Play {
 		P.ProcessPurchase (new PurchaseEventArgs (new Product { definition = new ProductDefinition { id = id, storeSpecificId = id } }));
 	}
 
-	[Fact] // P1
+	[Fact]
 	public void Prices_show_once_the_store_is_initialized () {
 		Load ("Garage");
 		Assert.Equal ("...", P.priceFor_unlock.text);
@@ -24,7 +24,7 @@ public class StoreTests : Play {
 		Assert.Equal ("$2.99", P.priceFor_unlock.text);
 	}
 
-	[Fact] // P2
+	[Fact]
 	public void Every_buy_button_is_answered_unpaid_and_unlocks_nothing () {
 		Load ("Garage");
 		Engine.Frame ();
@@ -44,7 +44,7 @@ public class StoreTests : Play {
 		Assert.Equal (1, Logged ("BuyProductID FAIL. Not initialized."));
 	}
 
-	[Fact] // P3
+	[Fact]
 	public void Paid_unlock_everything_gives_minutes_no_ads_and_the_city_and_closes_the_buy_panel () {
 		PlayerPrefs.SetInt ("selectedCar", 2);
 		Load ("Garage");
@@ -89,7 +89,7 @@ public class StoreTests : Play {
 		Assert.Equal (1, Logged ("ProcessPurchase: FAIL. Unrecognized product: 'skin_99_bmr'"));
 	}
 
-	[Fact] // P4
+	[Fact]
 	public void Restore_initializes_first_then_runs_only_on_apple () {
 		Load ("Garage");
 		P.RestorePurchases ();
