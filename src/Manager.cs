@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using UnityEngine.Assertions;
-using Stores;
 using UnityEngine.Advertisements;
 
 public class Manager : MonoBehaviour
