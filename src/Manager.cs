@@ -51,7 +51,7 @@ public class Manager : MonoBehaviour
 	GameObject closePassText;
 	GameObject slowdown_dialog;
 	GameObject jumpBonus_dialog;
-	GameObject slowdown_1KM;
+	GameObject distanceDialog;
 	GameObject cooldriver_dialog;
 	GameObject speedlimit_flash;
 	GameObject coinsParticle;
@@ -191,8 +191,8 @@ public class Manager : MonoBehaviour
 		slowdown_dialog.SetActive(false);
 		jumpBonus_dialog = GameObject.Find("Dialog_JumpBonus");
 		jumpBonus_dialog.SetActive(false);
-		slowdown_1KM = GameObject.Find("Dialog_1KM");
-		slowdown_1KM.SetActive(false);
+		distanceDialog = GameObject.Find("Dialog_1KM");
+		distanceDialog.SetActive(false);
 		speedlimit_flash = GameObject.Find("ImageFlash");
 		speedlimit_flash.SetActive(false);
 		cooldriver_dialog = GameObject.Find("Dialog_CoolDriver");
@@ -636,8 +636,8 @@ public class Manager : MonoBehaviour
 		if (dist1KM == false)
 		{
 			dist1KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "1KM!\n+5 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "1KM!\n+5 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_1KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -647,14 +647,14 @@ public class Manager : MonoBehaviour
 			if(!PlayerPrefs.HasKey("UnlockedWheelie")){
 				yield return new WaitForSeconds(2);
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "WHEELIE UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "WHEELIE UNLOCKED!";
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Wheelie();
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 
@@ -664,8 +664,8 @@ public class Manager : MonoBehaviour
 		if (dist2KM == false)
 		{
 			dist2KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "2KM!\n+10 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "2KM!\n+10 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_2KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -677,12 +677,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Handbrake();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "HANDBRAKE UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "HANDBRAKE UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 
@@ -692,8 +692,8 @@ public class Manager : MonoBehaviour
 		if (dist5KM == false)
 		{
 			dist5KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "5KM!\n+25 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "5KM!\n+25 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_5KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -704,12 +704,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Trucker();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "TRUCKER UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "TRUCKER UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 
@@ -719,8 +719,8 @@ public class Manager : MonoBehaviour
 		if (dist10KM == false)
 		{
 			dist10KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "10KM!\n+50 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "10KM!\n+50 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_10KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -731,12 +731,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Robber();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "ROBBER UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "ROBBER UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 	
@@ -746,8 +746,8 @@ public class Manager : MonoBehaviour
 		if (dist15KM == false)
 		{
 			dist15KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "15KM!\n+75 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "15KM!\n+75 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_15KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -758,12 +758,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Chick();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "CHICK UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "CHICK UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 	
@@ -773,8 +773,8 @@ public class Manager : MonoBehaviour
 		if (dist20KM == false)
 		{
 			dist20KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "20KM!\n+100 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "20KM!\n+100 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_20KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -785,12 +785,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Emo();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "EMO UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "EMO UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 	
@@ -800,8 +800,8 @@ public class Manager : MonoBehaviour
 		if (dist50KM == false)
 		{
 			dist50KM = true;
-			slowdown_1KM.SetActive(true);
-			slowdown_1KM.GetComponent<Text>().text = "50KM!\n+500 POINTS";
+			distanceDialog.SetActive(true);
+			distanceDialog.GetComponent<Text>().text = "50KM!\n+500 POINTS";
 			scoreText.GetComponent<Text>().color = Color.red;
 			AddPoints_50KM();
 			audioS.PlayOneShot(sound_jumpbonus);
@@ -812,12 +812,12 @@ public class Manager : MonoBehaviour
 				audioS.PlayOneShot(sound_unlockeWheelie);
 				Unlock_Firefigher();
 				scoreTextColorBasic();
-				slowdown_1KM.GetComponent<Text>().text = "FIREFIGHTER UNLOCKED!";
+				distanceDialog.GetComponent<Text>().text = "FIREFIGHTER UNLOCKED!";
 			}
 			
 			yield return new WaitForSeconds(2);
 			scoreTextColorBasic();
-			slowdown_1KM.SetActive(false);
+			distanceDialog.SetActive(false);
 		}
 	}
 	
