@@ -363,8 +363,7 @@ public class Manager : MonoBehaviour
 				{
 					// For example, 75.4 s left shows as "1:15". The casts truncate the value, so
 					// fractions of a second are dropped.
-					string guiTime2 = string.Format("{0}:{1:00}", (int)guiTime / 60, (int)guiTime % 60);
-					timerText.GetComponent<Text>().text = guiTime2;
+					timerText.GetComponent<Text>().text = string.Format("{0}:{1:00}", (int)guiTime / 60, (int)guiTime % 60);
 				}
 					
 			}
@@ -406,7 +405,7 @@ public class Manager : MonoBehaviour
 			countDown -= Time.deltaTime;
 			if (countDown > 0.5f)
 			{
-				countDownText.GetComponent<Text>().text = string.Empty + countDown.ToString("f0");
+				countDownText.GetComponent<Text>().text = countDown.ToString("f0");
 			}
 			else
 			{
