@@ -1099,7 +1099,7 @@ public class Manager : MonoBehaviour
 		gameUI.SetActive(true);
 	}
 
-	////  Carsh ////
+	////  Crash ////
 	public void Crash()
 	{
 		Hide_Admob_Banner();
@@ -1155,9 +1155,9 @@ public class Manager : MonoBehaviour
 			// The alpha shows the wheelie state: 1 when enabled and 0.4 when disabled. This
 			// applies only once the wheelie is unlocked.
 			button_wheelie_image = button_wheelie.GetComponent<Image>();
-			Color tmp1 = button_wheelie_image.color;
-			tmp1.a = 1.0f;
-			button_wheelie_image.color = tmp1;
+			Color wheelieColor = button_wheelie_image.color;
+			wheelieColor.a = 1.0f;
+			button_wheelie_image.color = wheelieColor;
 		}
 	}
 
@@ -1166,9 +1166,9 @@ public class Manager : MonoBehaviour
 		if (PlayerPrefs.HasKey("UnlockedWheelie"))
 		{
 			button_wheelie_image = button_wheelie.GetComponent<Image>();
-			Color tmp1 = button_wheelie_image.color;
-			tmp1.a = 0.4f;
-			button_wheelie_image.color = tmp1;
+			Color wheelieColor = button_wheelie_image.color;
+			wheelieColor.a = 0.4f;
+			button_wheelie_image.color = wheelieColor;
 		}
 	}
 
@@ -1264,8 +1264,8 @@ public class Manager : MonoBehaviour
 			// The banner needs a screen larger than 480x320. It is also skipped when the UADS key
 			// exists or when SHOWS_COUNT is 400 or more.
 			bool isLarge = (Screen.width > 480) && (Screen.height > 320);
-			int invis =  PlayerPrefs.GetInt("SHOWS_COUNT");
-			if(isLarge && invis<400)
+			int showsCount = PlayerPrefs.GetInt("SHOWS_COUNT");
+			if(isLarge && showsCount<400)
 			{
 					// Gif on
 					smartBannerSeparator.Instance.Separator_ON();
