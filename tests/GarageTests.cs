@@ -119,6 +119,11 @@ public class GarageTests : Play {
 			Assert.True (step.shown == null || Shown (step.shown), step.press.Method.Name + " shows " + step.shown);
 			Assert.True (step.hidden == null || !Shown (step.hidden), step.press.Method.Name + " hides " + step.hidden);
 		}
+		G.Open_Skins_Panel ();
+		float bikeTurn = G._rotateCar.transform.eulerAngles.y;
+		Engine.Run (1);
+		Assert.Equal (bikeTurn, G._rotateCar.transform.eulerAngles.y);
+		Assert.Equal (G._rotateSkins.speed, G._rotateSkins.transform.eulerAngles.y, 2);
 		G.quit ();
 		Assert.Equal (1, Logged ("application quit"));
 	}

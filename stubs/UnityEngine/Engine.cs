@@ -181,8 +181,15 @@ namespace UnityEngine
 			return objects.SelectMany (o => o.GetComponents<MonoBehaviour> ()).ToList ();
 		}
 
+		/// <summary>As Unity does, a message also reaches a private method of a base class (rotateSkins turns by rotateCar's Update).</summary>
 		static void Call (MonoBehaviour script, string method) {
-			script.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke (script, null);
+			for (var type = script.GetType (); type != null; type = type.BaseType) {
+				var found = type.GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				if (found != null) {
+					found.Invoke (script, null);
+					return;
+				}
+			}
 		}
 	}
 }
