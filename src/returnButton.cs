@@ -8,9 +8,9 @@ public class returnButton : MonoBehaviour {
 
 	public static returnButton Instance;
 
-	public bool inSkins;
-
 	string screen = "MainMenu";
+
+	public bool inSkins { get { return screen == "Skins"; } }
 
 	void Awake(){
 		Instance = this;
@@ -18,7 +18,6 @@ public class returnButton : MonoBehaviour {
 
 	void ImIn(string name){
 		screen = name;
-		inSkins = name == "Skins";
 	}
 
 	public void ImInMainMenu(){ ImIn ("MainMenu"); }
